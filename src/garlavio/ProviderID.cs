@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace garlavio
+{
+    [SerializeField]
+    public enum ProviderID
+    {
+        Admob,
+        ChartBoost,
+        UnityAd,
+        Vungle
+    }
+}
