@@ -1,3 +1,4 @@
+using garlavio;
 using UnityEngine;
 
 /// <summary>

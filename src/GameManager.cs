@@ -25,7 +25,7 @@ public class GameManager : ScreenController {
     // scale.
     Time.timeScale = 0f;
 
-    SceneManager.Instance.ShowDialog(DialogParams.Build(R.Id.SurrenderDialog)
+    SceneManager.Instance.ShowDialog(DialogParams.Build(UiIdentifiers.ScreenIds.SurrenderDialog)
       .SetAlphaShadow(0.7f)
     );
   }
@@ -39,7 +39,7 @@ public class GameManager : ScreenController {
 
     gameScore.Submit(DispatcherEvent.Instance.Score);
 
-    SceneManager.Instance.ShowDialog(DialogParams.Build(R.Id.GameOverDialog)
+    SceneManager.Instance.ShowDialog(DialogParams.Build(UiIdentifiers.ScreenIds.GameOverDialog)
     .SetArg(gameScore)
     .SetAlphaShadow(0.7f)
     );

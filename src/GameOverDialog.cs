@@ -40,7 +40,7 @@ public class GameOverDialog : DialogController
     public void OnClickHome()
     {
         this.SendMessage(new BackToHomeMsg());
-        SceneManager.Instance.StartScreen(ScreenParams.Build(R.Id.HomeScreen));
+        SceneManager.Instance.StartScreen(ScreenParams.Build(UiIdentifiers.ScreenIds.HomeScreen));
         Dismiss();
     }
 	
@@ -49,6 +49,6 @@ public class GameOverDialog : DialogController
         // The home message clears enemies and pooled effects before the replay starts.
         this.SendMessage(new BackToHomeMsg());
         DataManager.Instance.IsReplay = true;
-        SceneManager.Instance.DismissDialog(R.Id.GameOverDialog, null, null);
+        SceneManager.Instance.DismissDialog(UiIdentifiers.ScreenIds.GameOverDialog, null, null);
     }
 }

@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using garlavio;
-using garlavio.MessageBox;
 using System.Collections;
 using DarkTonic.MasterAudio;
 

@@ -31,6 +31,7 @@ public class SelfDestruct : MonoBehaviour, IDespawnHandler, ISpawnHandler
     {
         // Resets the position before the object returns to the pool.
         transform.position = new Vector3(0,0.438f,0);
+        OnDespawn();
     }
 
     private void OnDespawn()

@@ -100,6 +100,7 @@ namespace garlavio
 		{
 			// The startup delay is measured from here, not from process start.
 			AppLaunchTime = DateTime.Now;
+			Providers.AddRange (GetComponents<AdProvider> ());
 			foreach (var provider in Providers) {
 				if (provider != null) {
 					provider.OnInitialize (this);

@@ -68,7 +68,7 @@ namespace garlavio
 			var hUI = adHeight * CanvasHeight 
 				/ (IsLandscape ? Screen.width : Screen.height);
 			
-			ExtensionCLog.Log (this, "hCanvas " + hUI);
+			CLog.Log (this, "hCanvas " + hUI);
 			// Apply height for target Content Rect
 			if (ContentRect != null) {
 				// hUI is the pixel height scaled to canvas units. The content is shortened by hUI

@@ -160,9 +160,9 @@ namespace garlavio
             }
             if (result != null)
             {
-                listenerList = (List<Listener<T>>)result;
-                // Reads Count on each pass, so removing a listener inside a callback can skip the
+                // A copy, so a listener removed inside a callback does not make the loop skip the
                 // next one.
+                listenerList = new List<Listener<T>>((List<Listener<T>>)result);
                 for (int i = 0; i < listenerList.Count; i++)
                 {
                     Listener<T> l = listenerList[i];

@@ -13,7 +13,7 @@ namespace garlavio
         }
         private static ObjPoolManager _Instance = new ObjPoolManager();
         
-        private RectTransform UIPool;
+        public RectTransform UIPool { get; private set; }
 
         /// <summary>
         /// Screen & Dialog container

@@ -32,7 +32,7 @@ namespace garlavio
             return PoolingMaster.Instance.Spawn(prefab);
         }
 
-        public static GameObject Spawn(this GameObject prefab, Transform parent, bool worldPositionStays)
+        public static GameObject Spawn(this GameObject prefab, Transform parent, bool worldPositionStays = false)
         {
             return PoolingMaster.Instance.Spawn(prefab, parent, worldPositionStays);
         }

@@ -48,6 +48,7 @@ namespace garlavio
             if (Canvas == null)
                 CLog.Err(this, "Please attack me into a Canvas");
             ObjPoolManager.Instance.Initialize();
+            UIPool = ObjPoolManager.Instance.UIPool;
             DoScreenHunter();
             StartCoroutine(DoSplash());
         }
