@@ -70,7 +70,14 @@ namespace Player
             {
                 if (rect.anchoredPosition != Vector2.zero) parts.Append(" at " + rect.anchoredPosition);
             }
-            else parts.Append(" at " + (Vector2)go.transform.position);
+            else
+            {
+                var position = go.transform.position;
+                parts.Append(" at " + (position.z == 0 ? ((Vector2)position).ToString() : position.ToString()));
+                if (go.transform.localScale != Vector3.one) parts.Append(" scale=" + go.transform.localScale);
+                var angles = go.transform.eulerAngles;
+                if (angles.magnitude > 0.01f) parts.Append(" rot=" + angles);
+            }
             foreach (var c in go.GetComponents<Component>())
             {
                 switch (c)

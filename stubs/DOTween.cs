@@ -120,7 +120,7 @@ namespace DG.Tweening
         {
             foreach (var t in tweens.ToList())
                 if (t.nested) tweens.Remove(t);
-                else if (t.Advance(t.independentUpdate ? Time.unscaledDeltaTime : Time.deltaTime)) tweens.Remove(t);
+                else Engine.Guard(() => { if (t.Advance(t.independentUpdate ? Time.unscaledDeltaTime : Time.deltaTime)) tweens.Remove(t); }, () => tweens.Remove(t));
         }
 
         internal static void KillAll() => tweens.Clear();

@@ -148,6 +148,13 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
+        /// <summary>An exception in a script is logged, as the engine does, and the frame goes on.</summary>
+        internal static void Guard(Action action, Action onError = null)
+        {
+            try { action(); }
+            catch (Exception e) { Debug.LogException(e); onError?.Invoke(); }
+        }
+
         /// <summary>Runs the action inside the next frame, before the scripts' Update.</summary>
         public static void Enqueue(Action action) => pendingActions.Enqueue(action);
         public static void PressKey(KeyCode key) => Input.pending.Add(key);
@@ -160,14 +167,14 @@ namespace UnityEngine
             Input.keys.Clear();
             Input.keys.UnionWith(Input.pending);
             Input.pending.Clear();
-            while (pendingActions.Count > 0) pendingActions.Dequeue()();
+            while (pendingActions.Count > 0) Guard(pendingActions.Dequeue());
             foreach (var b in behaviours.ToList())
                 if (Live(b) && !b.started) { b.started = true; Call(b, "Start"); }
             foreach (var b in behaviours.ToList()) if (Live(b) && b.started) Call(b, "Update");
             foreach (var b in behaviours.ToList())
                 if (Live(b))
                     foreach (var co in b.coroutines.ToList())
-                        if (!co.done) co.Step();
+                        if (!co.done) Guard(co.Step, () => co.done = true);
             foreach (var b in behaviours) b.coroutines.RemoveAll(co => co.done);
             DG.Tweening.DOTween.Update();
             foreach (var b in behaviours.ToList()) if (Live(b) && b.started) Call(b, "LateUpdate");

@@ -24,7 +24,7 @@ namespace UnityEngine
         public override int GetHashCode() => HashCode.Combine(x, y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
+        public override string ToString() => $"({x + 0f:0.##}, {y + 0f:0.##})";
     }
 
     public struct Vector3
@@ -53,7 +53,7 @@ namespace UnityEngine
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
+        public override string ToString() => $"({x + 0f:0.##}, {y + 0f:0.##}, {z + 0f:0.##})";
     }
 
     public struct Quaternion
