@@ -26,7 +26,7 @@ public class EnemyTests : SceneTest
         Run("wait 1.5");
         Assert.StartsWith("Tongue(Clone) at (4.", Line("Tongue(Clone)"));
         Run("wait 1.2");
-        Assert.StartsWith("Tongue(Clone) at (1.5, 0) hp=1 anim=attack", Line("Tongue(Clone)"));
+        Assert.StartsWith("Tongue(Clone) at (1.5, 0) rot=(0, 180, 0) hp=1 anim=attack", Line("Tongue(Clone)"));
         Assert.Equal("PlayerHealth slider=2/3", Slider);
         Run("tap RightAttackBtn", "wait 0.2");
         Assert.Null(Line("Tongue(Clone)"));

@@ -52,7 +52,7 @@ public class GameTests : SceneTest
         WaveSetting.Instance.Waves = new List<Wave> { new Wave { RestTime = 0.5f, SpawnPoints = { shadows } }, new Wave { RestTime = 0.5f, SpawnPoints = { tongue } } };
         Play();
         Run("wait 1");
-        Assert.Single(Show().Split('\n').Where(l => l.Contains("Shadow(Clone)")));
+        Assert.Single(Show().Split((char)10), l => l.Contains("Shadow(Clone)"));
         Run("wait 1");
         Assert.Equal(2, Show().Split('\n').Count(l => l.Contains("Shadow(Clone)")));
         Run("wait 3.2");
