@@ -153,7 +153,7 @@ namespace Player
             enemy.destinationDefault = destination; enemy.destination = destination;
             enemy.moveTime = 2; enemy.HitEff = hitEffect;
             enemy.moveAnimation = "walk"; enemy.attackAnimation = "attack"; enemy.dieAnimation = "die";
-            Hitbox(go);
+            if (typeof(T) != typeof(BossController)) Hitbox(go);
             enemy.skeletonAnimation = Skeleton(go, new[] { "default" }, "walk", animations);
             return enemy;
         }
@@ -183,7 +183,6 @@ namespace Player
             var shadow = Enemy<ShadowController>("Shadow", 1, -8, "walk:1");
 
             var boss = Enemy<BossController>("Boss", 5, 0, "start:1", "start1:1:rung@0.5", "start2:0.5", "idle:1", "walk:1");
-            Object.DestroyImmediate(boss.GetComponent<BoxCollider2D>());
             boss.startAnimation = "start"; boss.start1Animation = "start1"; boss.start2Animation = "start2"; boss.idleAnimation = "idle";
             boss.leftHand = Hand("BossHandLeft", -1);
             boss.rightHand = Hand("BossHandRight", 1);

@@ -18,7 +18,7 @@ namespace DG.Tweening
     using DG.Tweening.Core;
 
     public delegate void TweenCallback();
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InQuint, OutQuint, Flash }
+    public enum Ease { Unset, Linear, OutQuad, InQuint, Flash }
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 
@@ -74,11 +74,8 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.InQuad: return p * p;
                 case Ease.OutQuad: case Ease.Unset: return -p * (p - 2);
-                case Ease.InOutQuad: return p < 0.5f ? 2 * p * p : -1 + (4 - 2 * p) * p;
                 case Ease.InQuint: return p * p * p * p * p;
-                case Ease.OutQuint: return 1 + (float)Math.Pow(p - 1, 5);
                 default: return p;
             }
         }

@@ -106,8 +106,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class Debug
@@ -182,7 +180,6 @@ namespace UnityEngine
         static readonly HttpClient http = new HttpClient();
         volatile bool finished;
         public bool isDone => finished;
-        public string url { get; }
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
         public string text => bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes);
@@ -190,7 +187,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             if (url.StartsWith("file://"))
             {
                 try { bytes = File.ReadAllBytes(new Uri(url).LocalPath); }
