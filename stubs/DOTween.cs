@@ -245,26 +245,16 @@ namespace DG.Tweening
             return DOTween.Make(image, duration, () => start = image.fillAmount, p => image.fillAmount = start + (endValue - start) * p);
         }
 
+        static int ForEachOf(object target, Action<Tween> action)
+        {
+            var list = DOTween.Of(target).ToList();
+            foreach (var t in list) action(t);
+            return list.Count;
+        }
+
         /// <summary>Kills the tweens whose target this is; they call nothing more.</summary>
-        public static int DOKill(this Component target, bool complete = false)
-        {
-            var list = DOTween.Of(target).ToList();
-            foreach (var t in list) t.Kill(complete);
-            return list.Count;
-        }
-
-        public static int DOPause(this Component target)
-        {
-            var list = DOTween.Of(target).ToList();
-            foreach (var t in list) t.paused = true;
-            return list.Count;
-        }
-
-        public static int DOPlay(this Component target)
-        {
-            var list = DOTween.Of(target).ToList();
-            foreach (var t in list) t.paused = false;
-            return list.Count;
-        }
+        public static int DOKill(this Component target, bool complete = false) => ForEachOf(target, t => t.Kill(complete));
+        public static int DOPause(this Component target) => ForEachOf(target, t => t.paused = true);
+        public static int DOPlay(this Component target) => ForEachOf(target, t => t.paused = false);
     }
 }

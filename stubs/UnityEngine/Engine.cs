@@ -92,7 +92,7 @@ namespace UnityEngine
         {
             if (go.isAsset || loading) return;
             var now = go.activeInHierarchy;
-            if (now == wasActive && !now) return;
+            if (now == wasActive) return;
             foreach (var g in Subtree(go))
             {
                 if (!g.activeInHierarchy)
