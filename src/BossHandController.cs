@@ -17,8 +17,10 @@ public class BossHandController : MonoBehaviour, PlayerAttack, IDespawnHandler, 
 
     void HandleSpecialAttackMsg(SpecialAttackMsg msg)
     {
-        // Knock-back without ReadyToAttack. The boss's own skill handler picks the next attack.
+        // Knock-back without ReadyToAttack, and a pending one is stopped. The boss's own skill
+        // handler picks the next attack.
         transform.DOKill();
+        StopAllCoroutines();
         myS.Kill();
         myS = DOTween.Sequence();
         myS.Append(transform.DOMoveX(posCantAttack, 0.2f).SetEase(Ease.OutQuad))

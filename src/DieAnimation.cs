@@ -20,7 +20,7 @@ public class DieAnimation : MonoBehaviour, garlavio.IDespawnHandler, garlavio.IS
     {
         // Resets the pooled instance to a fixed pose so the next spawn starts from the same place.
         this.transform.position = new Vector3 (0, 0.438f, 0);
-        this.transform.rotation = new Quaternion (0, 0, 0, 0);
+        this.transform.rotation = Quaternion.identity;
     }
 
     #endregion

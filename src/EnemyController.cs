@@ -145,7 +145,7 @@ public class EnemyController : MonoBehaviour, PlayerAttack, ISpawnHandler, IDesp
         // entries are not removed here.
         skeletonAnimation.state.GetCurrent (0).Complete -= HitPlayer;
         destination = destinationDefault;
-        transform.rotation = new Quaternion (0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
         skeletonAnimation.state.GetCurrent (0).Complete -= DespawnEnemy;
     }
     private void DespawnEnemy(Spine.TrackEntry ss)

@@ -59,6 +59,7 @@ public class GameManager : ScreenController {
     DataManager.Instance.InforReplay -= Replay;
     this.RemoveListener<SwitchedCharacterMsg>(switchCharacter);
     this.RemoveListener<GameOverMsg>(HandleGameOverMsg);
+    this.RemoveListener<SurrenderMsg>(HandleSurrenderMsg);
   }
 
   void OnStartGame () {

@@ -70,6 +70,7 @@ public class GameUIScreen : ScreenController {
   }
 
   void OnDestroy () {
+    DispatcherEvent.Instance.score -= UpdateScore;
     this.RemoveListener<HitPlayerMsg> (HPController);
     this.RemoveListener<AttackDelayMsg> (delayAttack);
   }

@@ -142,7 +142,7 @@ public class GarenCharacter : PlayerController
     {
         if (e.Data.Name == "right attack")
         {
-            RaycastHit2D[] hitInfo = Physics2D.RaycastAll(new Vector2(0, 0), new Vector2(1, 0), Range, 4096);
+            RaycastHit2D[] hitInfo = Physics2D.RaycastAll(transform.position, new Vector2(1, 0), Range, 4096);
             for (int i = 0; i < hitInfo.Length; i++)
             {
                 if(hitInfo[i].collider != null)

@@ -135,8 +135,7 @@ public class PoppyController : PlayerController {
 
   void OnEventRightAttack (TrackEntry trackEntry, Spine.Event e) {
     if (e.Data.Name == "right attack") {
-      // Unlike the left swing, this first ray starts at the world origin rather than at the hero.
-      RaycastHit2D[] hit1 = Physics2D.RaycastAll (new Vector2(0,0), new Vector2(1, 0), Range, 1 << 12);
+      RaycastHit2D[] hit1 = Physics2D.RaycastAll (transform.position, new Vector2(1, 0), Range, 1 << 12);
       for (int i = 0; i < hit1.Length; i++) {
         if (hit1 [i].collider != null) {
           hit1 [i].collider.GetComponent<PlayerAttack> ().ApplyDamage ();

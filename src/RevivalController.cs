@@ -37,8 +37,9 @@ public class RevivalController : EnemyController {
     void Attack() {
         if (!isDead) {
             skeletonAnimation.state.SetAnimation (0, attackAnimation, true);
-            // The handler is added to the whole animation state, so each call to Attack adds
-            // another subscriber.
+            // The handler is on the whole animation state, so it is removed first to keep one
+            // subscriber however often Attack runs.
+            skeletonAnimation.state.Event -= OnEvent;
             skeletonAnimation.state.Event += OnEvent;
         }
     }

@@ -129,7 +129,7 @@ public class WavesManager : MonoBehaviour
             // Left spawns move toward the negated default destination, i.e. across to the other
             // side.
             enemyController.destination = -enemyController.destinationDefault;
-            enemyObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+            enemyObject.transform.rotation = Quaternion.identity;
         }
         else if (spawnPoint.directionType == DirectionType.Right)
         {
@@ -147,7 +147,7 @@ public class WavesManager : MonoBehaviour
             {
                 enemyObject.transform.position = leftSpawnPoint.transform.position;
                 enemyController.destination = -enemyController.destinationDefault;
-                enemyObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+                enemyObject.transform.rotation = Quaternion.identity;
             }
             else
             {

@@ -74,6 +74,15 @@ public class AdMediationTests : SceneTest
     }
 
     [Fact]
+    public void On_iOS_the_iOS_profile_is_used()
+    {
+        setting.InterstitialIOS = new List<ProviderID> { ProviderID.Admob };
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Init().ShowInterstitial();
+        Assert.Equal(new[] { "ShowUp Admob" }, results);
+    }
+
+    [Fact]
     public void A_reward_calls_its_callback_once()
     {
         var ads = Init();
@@ -94,7 +103,7 @@ public class AdMediationTests : SceneTest
     }
 
     [Fact]
-    public void Remote_config_applies_only_when_active_and_a_bad_provider_keeps_the_profile()
+    public void Remote_config_applies_only_when_active_and_a_bad_provider_keeps_that_profile_alone()
     {
         Config("{\"Active\": false, \"IsTimeLimited\": true, \"InterstitialProfilesAndroid\": \"Admob\"}");
         Init();
@@ -104,11 +113,12 @@ public class AdMediationTests : SceneTest
 
         Fresh();
         Engine.RegisterResource("GARLAVIO/AdMediationSetting", setting);
-        Config("{\"Active\": true, \"SkipInterstitialStep\": 3, \"InterstitialProfilesAndroid\": \"Admob,Nobody\"}");
+        Config("{\"Active\": true, \"SkipInterstitialStep\": 3, \"InterstitialProfilesAndroid\": \"Admob,Nobody\", \"RewardProfilesAndroid\": \"UnityAd\"}");
         Init();
         Engine.Frame();
         Assert.Equal(3, setting.SkipInterstitialStep);
         Assert.Equal(new[] { ProviderID.UnityAd, ProviderID.Admob }, setting.InterstitialAndroid);
+        Assert.Equal(new[] { ProviderID.UnityAd }, setting.RewardAndroid);
     }
 
     [Fact]

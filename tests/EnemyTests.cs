@@ -124,11 +124,30 @@ public class EnemyTests : SceneTest
         Assert.Contains("anim=walk speed=2", Line("Revival(Clone)"));
         Run("wait 0.8");
         Assert.StartsWith("Revival(Clone) at (-1.5, 0) hp=1 anim=attack", Line("Revival(Clone)"));
+        int hits = 0;
+        MessageDispatcher.Instance.AddListener<HitPlayerMsg>(m => hits++);
+        Run("wait 1");
+        Assert.Equal(2, hits);
         Run("tap LeftAttackBtn", "wait 0.2");
         Assert.Contains("hp=0 dead anim=die", Line("Revival(Clone)"));
         Assert.Equal("Score text=\"001\"", Score);
         Run("wait 0.5");
         Assert.Null(Line("Revival(Clone)"));
+    }
+
+    [Fact]
+    public void Boss_special_while_a_hand_waits_to_ask_again_starts_a_single_attack()
+    {
+        Play(Enemy.Boss);
+        Run("wait 4.7");
+        var hands = new[] { GameObject.Find("BossHandLeft(Clone)"), GameObject.Find("BossHandRight(Clone)") };
+        for (int i = 0; i < 120 && hands.All(h => Mathf.Abs(h.transform.position.x) > 1.51f); i++) Engine.Frame();
+        Run("wait 1");
+        int hits = 0;
+        MessageDispatcher.Instance.AddListener<HitPlayerMsg>(m => hits++);
+        MessageDispatcher.Instance.SendMessage(new SpecialAttackMsg());
+        Run("wait 3");
+        Assert.Equal(1, hits);
     }
 
     [Fact]

@@ -73,6 +73,20 @@ public class GameTests : SceneTest
         Assert.Equal("LeftAttackBtn image [button]", Line("LeftAttackBtn"));
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void A_right_punch_is_cast_from_where_the_hero_stands(bool poppy)
+    {
+        OneWave(DirectionType.Right, Enemy.Tongue);
+        Play();
+        if (poppy) Run("wait 0.1", "tap SwitchBtn");
+        Run(poppy ? "wait 1.4" : "wait 1.5");
+        Find<PlayerController>().transform.position = new Vector3(2, 0, 0);
+        Run("tap RightAttackBtn", "wait 0.2");
+        Assert.Equal("Score text=\"001\"", Line("Score"));
+    }
+
     [Fact]
     public void A_missed_punch_locks_both_buttons_and_freezes_the_hero_for_the_delay()
     {
@@ -213,6 +227,16 @@ public class GameTests : SceneTest
         Assert.NotNull(Line("ReplayBtn"));
         Run("key Escape", "wait 0.1");
         Assert.Null(Line("SurrenderBtn"));
+    }
+
+    [Fact]
+    public void A_destroyed_game_manager_no_longer_pauses_on_surrender()
+    {
+        Play();
+        Object.Destroy(Find<GameManager>());
+        Run("wait 0.1", "key Escape", "wait 0.1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Null(Line("ContinueBtn"));
     }
 
     [Fact]

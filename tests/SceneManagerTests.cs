@@ -98,7 +98,7 @@ public class SceneManagerTests : SceneTest
     }
 
     [Fact]
-    public void Click_outside_dismisses_in_ClickToDismiss_mode_and_reaches_the_screen_in_Clickable_mode()
+    public void Click_outside_dismisses_in_ClickToDismiss_mode_reaches_the_screen_in_Clickable_mode_and_is_ignored_without_options()
     {
         SceneManager.Instance.ShowDialog(DialogParams.Build("Ask").SetClickOutsideMode(ClickOutsideMode.ClickToDismiss).SetCallBack(r => results.Add(r)));
         Engine.Tap("Background");
@@ -110,6 +110,18 @@ public class SceneManagerTests : SceneTest
         Engine.RunSeconds(0.1f);
         Assert.NotNull(GameObject.Find("OkBtn"));
         Assert.Equal(new object[] { "yes", "clicked A" }, results);
+        Engine.Tap("OkBtn");
+        Engine.RunSeconds(0.1f);
+        SceneSetting.Instance.Dialogs[0].Show(SceneSetting.Instance.Screens[0]);
+        Engine.Tap("Background");
+        Engine.RunSeconds(0.1f);
+        Assert.False(Logged("EXCEPTION"));
+        Engine.Tap("OkBtn");
+        Engine.RunSeconds(0.1f);
+        SceneManager.Instance.ShowDialog(DialogParams.Build("Ask").SetClickOutsideMode(ClickOutsideMode.ClickToDismiss).SetCallBack(r => results.Add(r)));
+        Engine.Tap("Background");
+        Engine.RunSeconds(0.1f);
+        Assert.Null(GameObject.Find("OkBtn"));
     }
 
     [Fact]

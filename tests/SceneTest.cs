@@ -37,6 +37,7 @@ public abstract class SceneTest : IDisposable
         PlayerPrefs.File = prefs;
         UnityEngine.Random.InitState(7);
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Application.platform = RuntimePlatform.Android;
     }
 
     public void Dispose() => File.Delete(prefs);

@@ -90,8 +90,8 @@ namespace garlavio
 		#endregion
 
 		/// <summary>
-		/// -1 means the counter has not yet been seeded from SkipInterstitialStep; the first
-		/// ShowInterstitial call with skipping on seeds it.
+		/// A negative value means the counter has not yet been seeded from SkipInterstitialStep; the
+		/// first ShowInterstitial call with skipping on seeds it.
 		/// </summary>
 		private int skipInterstitialCount = -1;
 
@@ -196,14 +196,18 @@ namespace garlavio
 		/// <param name="profile">Profile.</param>
 		private void convertDataToProfiles (string data, List<ProviderID> profile) {
 			// Commas and semicolons both separate entries and empty entries are dropped, so
-			// "A,B;;C" gives three ids. Enum.Parse throws on a name that is not a ProviderID.
+			// "A,B;;C" gives three ids. A name that is not a ProviderID leaves the profile as it is.
 			var adids = data.Split (new string[] { ",", ";" }, StringSplitOptions.RemoveEmptyEntries);
 			var providerIds = new List<ProviderID> ();
 			for (int i = 0; i < adids.Length; i++) {
-				var adid = (ProviderID)Enum.Parse (typeof(ProviderID), adids [i]);
+				ProviderID adid;
+				if (!Enum.TryParse (adids [i], out adid)) {
+					CLog.Warn (this, adids [i] + " is not a provider id");
+					return;
+				}
 				providerIds.Add (adid);
 			}
-			// Cleared only after every entry has parsed, so a bad entry throws before the existing
+			// Cleared only after every entry has parsed, so a bad entry returns before the existing
 			// profile is touched. The same list instance is refilled in place.
 			profile.Clear ();
 			for (int i = 0; i < providerIds.Count; i++) {
@@ -263,7 +267,7 @@ namespace garlavio
 
 			if (AdMediationSetting.Instance.IsSkipInterstitial) {
 				// init skip step
-				if (skipInterstitialCount == -1) {
+				if (skipInterstitialCount < 0) {
 					// The counter is decremented only when an ad is actually shown. At 0 the
 					// request is skipped and the counter reset. With step 1 calls go show, skip,
 					// show, skip; with step 2 they go show, show, skip; with step 0 every call is
@@ -369,17 +373,18 @@ namespace garlavio
 		/// <param name="type">Type.</param>
 		private List<ProviderID> GetSelectedProviderIds (AdType type)
 		{
-			// Only the Android profile lists are read, on every platform; any other AdType yields
-			// null.
+			// The iOS profile lists are read on iOS and the Android ones elsewhere; any other
+			// AdType yields null.
 			List<ProviderID> profile = null;
+			var iOS = Application.platform == RuntimePlatform.IPhonePlayer;
 
 			// Query ad mode according to platform
 			if (type == AdType.Interstitial) {
-				profile = AdMediationSetting.Instance.InterstitialAndroid;
+				profile = iOS ? AdMediationSetting.Instance.InterstitialIOS : AdMediationSetting.Instance.InterstitialAndroid;
 			} else if (type == AdType.Rewarded) {
-				profile = AdMediationSetting.Instance.RewardAndroid;
+				profile = iOS ? AdMediationSetting.Instance.RewardIOS : AdMediationSetting.Instance.RewardAndroid;
 			} else if (type == AdType.Banner) {
-				profile = AdMediationSetting.Instance.BannerAndroid;
+				profile = iOS ? AdMediationSetting.Instance.BannerIOS : AdMediationSetting.Instance.BannerAndroid;
 			}
 			if (profile == null) {
 				CLog.Err (this, "Please add Ad Provider to profiles for reward");

@@ -80,8 +80,8 @@ namespace garlavio
 
 				// Set anchor of content according to BannerPosition
 				var anchor = ContentRect.anchoredPosition;
-				anchor.y = sizeDelta.y / 2;
-				ContentRect.anchoredPosition = Position == BannerPostion.Top ? anchor : -anchor;
+				anchor.y = Position == BannerPostion.Top ? sizeDelta.y / 2 : -sizeDelta.y / 2;
+				ContentRect.anchoredPosition = anchor;
 			}
 		}
 

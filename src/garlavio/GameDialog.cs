@@ -56,11 +56,16 @@ namespace garlavio
             var AlphaShadow = Options == null || !Options.AlphaShadow.HasValue  ? SceneSetting.Instance.DefaultAlphaShadow : Options.AlphaShadow.Value;
 
             // In Clickable mode the backdrop stops catching clicks, so taps reach whatever lies
-            // behind the dialog.
+            // behind the dialog; other modes catch them again.
             if (Options != null && options.ClickOutsideMode == ClickOutsideMode.Clickable)
             {
                 MyCanvasGroup.blocksRaycasts = false;
                 MyCanvasGroup.interactable = false;
+            }
+            else
+            {
+                MyCanvasGroup.blocksRaycasts = true;
+                MyCanvasGroup.interactable = true;
             }
 
             var duration = Controller.OnStartDialog(currentScene, (Options != null) ? Options.Arg : null);
@@ -75,7 +80,7 @@ namespace garlavio
         public float OnDismissing(GameScreen currentScene)
         {
             var duration = Controller.OnEndDialog(currentScene);
-            MyCanvasGroup.DOFade(0, duration);
+            MyCanvasGroup.DOFade(0, duration).SetUpdate(isIndependentUpdate: true);
             return duration;
         }
 
@@ -141,12 +146,11 @@ namespace garlavio
         }
 
         /// <summary>
-        /// Reads Options without a null check, so a click on the backdrop expects Show to have been
-        /// given options.
+        /// A dialog shown without options ignores clicks on the backdrop.
         /// </summary>
         private void handleOnClickOutSide()
         {
-            if(Options.ClickOutsideMode == ClickOutsideMode.ClickToDismiss)
+            if(Options != null && Options.ClickOutsideMode == ClickOutsideMode.ClickToDismiss)
             {
                 Controller.Dismiss();
             }

@@ -91,6 +91,7 @@ namespace garlavio
 				// Occur error, try to load after 60s
 				StartCoroutine (TryToLoadLater ());
 			}
+			www.Dispose ();
 		}
 
 		IEnumerator TryToLoadLater ()

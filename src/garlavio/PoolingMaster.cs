@@ -10,8 +10,8 @@ namespace garlavio
         {
             get
             {
-                // Created and initialised lazily; Initialize also runs when an existing instance
-                // is found.
+                // Created and initialised lazily: a new component initialises in its Awake, and an
+                // existing instance found before its Awake is initialised here.
                 if (_Instance == null)
                 {
                     _Instance = FindObjectOfType<PoolingMaster>();
@@ -21,10 +21,8 @@ namespace garlavio
                         go.name = "PoolingMaster";
                         _Instance = go.AddComponent<PoolingMaster>();
                     }
-                    // Awake may already have called Initialize on a new component; running
-                    // OnInitialized twice replaces the dictionaries, discarding any sessions
-                    // already in them.
-                    _Instance.Initialize();
+                    else
+                        _Instance.Initialize();
                 }
 
                 return _Instance;

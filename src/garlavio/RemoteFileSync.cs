@@ -41,7 +41,7 @@ namespace garlavio
 
         private IEnumerator Fetch<T>(string url, OnDataFetched<T> callback, float timeout) where T : class
         {
-            var www = new WWW(url);
+            using var www = new WWW(url);
             var startTime = Time.realtimeSinceStartup;
             while (!www.isDone)
             {

@@ -78,7 +78,7 @@ namespace garlavio
                 var worldDragContainer = GameObject.Find(TestWorldContainer);
                 for (int i = 0; i < worldDragContainer.transform.childCount; i++)
                 {
-                    var world = worldDragContainer.transform.root.GetChild(i);
+                    var world = worldDragContainer.transform.GetChild(i);
                     if (world.GetComponent<ScreenController>() != null)
                     {
                         world.gameObject.SetActive(false);
@@ -257,11 +257,9 @@ namespace garlavio
         {
             ActiveDismissingTask++;
 
-            // Reads the LastScreen field, not lastScene, so a start after the coroutine begins
-            // changes which screen it dismisses.
-            var delay = LastScreen.OnDismissing(currScene, isUI);
+            var delay = lastScene.OnDismissing(currScene, isUI);
             yield return new WaitForSecondsRealtime(delay);
-            LastScreen.Dismiss(isUI);
+            lastScene.Dismiss(isUI);
 
             ActiveDismissingTask--;
         }

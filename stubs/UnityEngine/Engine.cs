@@ -51,7 +51,6 @@ namespace UnityEngine
             Time.Reset();
             Input.keys.Clear(); Input.pending.Clear();
             GUI.Reset();
-            Camera.current = null;
         }
 
         public static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.isAsset).ToList();
@@ -187,7 +186,6 @@ namespace UnityEngine
                 destroyQueue.Clear();
                 foreach (var o in batch) DestroyNow(o);
             }
-            Camera.current = (Camera)Object.FindObjectOfType(typeof(Camera));
         }
 
         public static void RunSeconds(float seconds)

@@ -65,7 +65,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform => RuntimePlatform.Android;
+        /// <summary>The host may set the platform it plays.</summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string dataPath => Path.Combine(Environment.CurrentDirectory, "Assets");
         /// <summary>The host may set whether the network is reachable.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -175,9 +176,10 @@ namespace UnityEngine
     }
 
     /// <summary>A real download over http(s), or a read of a file:// url; error is set on failure.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient http = new HttpClient();
+        readonly System.Threading.CancellationTokenSource cancel = new System.Threading.CancellationTokenSource();
         volatile bool finished;
         public bool isDone => finished;
         public string error { get; private set; }
@@ -198,7 +200,7 @@ namespace UnityEngine
             {
                 try
                 {
-                    var response = await http.GetAsync(url);
+                    var response = await http.GetAsync(url, cancel.Token);
                     bytes = await response.Content.ReadAsByteArrayAsync();
                     if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
@@ -206,6 +208,9 @@ namespace UnityEngine
                 finished = true;
             });
         }
+
+        /// <summary>Stops a download still running and drops what was read.</summary>
+        public void Dispose() { cancel.Cancel(); bytes = null; }
     }
 
     public class Texture2D : Object
@@ -235,8 +240,8 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        /// <summary>The camera that drew the last frame.</summary>
-        public static Camera current { get; internal set; }
+        /// <summary>The scene's camera; this host's scenes build one and keep no tags.</summary>
+        public static Camera main => (Camera)Object.FindObjectOfType(typeof(Camera));
     }
 
     public class Material : Object
