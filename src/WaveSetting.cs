@@ -2,6 +2,22 @@ using System.Collections.Generic;
 using garlavio;
 using UnityEngine;
 
+/// <summary>
+/// Spawn settings for one enemy group: type, delay mode with its fixed and random values, speed
+/// tier, side and how many to spawn.
+/// </summary>
+[System.Serializable]
+public class SpawnPoint {
+	public Enemy enemyType;
+	public SpawnDelayType spawnDelay;
+	public float spawnDelayFixed;
+	public float spawnDelayRandomX;
+	public float spawnDelayRandomY;
+	public SpeedType speedType;
+	public DirectionType directionType;
+	public int enemyNumber;
+}
+
 [System.Serializable]
 public class Wave
 {

@@ -39,3 +39,25 @@ public class GameOverMsg : Message {
 	public GameOverMsg () {
 	}
 }
+
+public class StartSpawningMsg : Message {
+	public StartSpawningMsg() {
+	}
+}
+
+public class BackToHomeMsg : Message {
+	public BackToHomeMsg() {
+	}
+}
+
+/// <summary>
+/// Carries the killed enemy so listeners can identify it; it is sent just before ForceKill runs.
+/// </summary>
+public class KilledEnemyMsg : Message
+{
+  public readonly EnemyController enemyController;
+
+  public KilledEnemyMsg (EnemyController enemyController) {
+    this.enemyController = enemyController;
+  }
+}
