@@ -110,8 +110,8 @@ public class EnemyController : MonoBehaviour, PlayerAttack, ISpawnHandler, IDesp
     }
 
     /// <summary>
-    /// Parameter names do not match their roles as callers use them: the third is the z rotation
-    /// added, the last is the x target of the jump that lands at y = -7.
+    /// The part jumps to x = directionAnim, landing at y = -7, and turns by rotateAnim about its
+    /// local z axis, both over timeAnim seconds.
     /// </summary>
     public virtual void DieAnim(GameObject partAnim, float timeAnim,float rotateAnim,float jumpPowerAnim,float directionAnim) {
         partAnim.GetComponent<Transform>().transform.DOJump (new Vector2 (directionAnim, -7f), jumpPowerAnim, 1, timeAnim).SetEase (Ease.OutQuad);

@@ -42,12 +42,10 @@ public class FlyingController : EnemyController {
         DispatcherEvent.Instance.Score++;
         isDead = true;
         this.GetComponent<BoxCollider2D> ().enabled = false;
-        // Values are passed positionally into DieAnim: the first is the duration, the second the
-        // spin and the last the horizontal landing x.
-        float rotateAnimDie1 = Random.Range (0.5f, 1);
-        float rotateAnimDie2 = Random.Range (90, 760);
+        float timeAnimDie1 = Random.Range (0.5f, 1);
+        float rotateAnimDie = Random.Range (90, 760);
         float jumpPowerAnim = Random.Range (3, 7);
-        float timeAnim = Random.Range (1, 5f);
+        float directionAnim = Random.Range (1, 5f);
         float timeAnimDie2 = Random.Range (0.5f, 1);
         // The dead flyer is replaced by two pooled pieces at its position; the body itself is
         // despawned right away by ForceKill.
@@ -58,11 +56,11 @@ public class FlyingController : EnemyController {
         GameObject enemyHit = HitEff.Spawn (animDie1.transform.parent);
         enemyHit.transform.position = animDie1.transform.position;
         if (destination > 0) {
-            DieAnim (animDie1, rotateAnimDie1, rotateAnimDie2, jumpPowerAnim, timeAnim);
-            DieAnim (animDie2, timeAnimDie2, rotateAnimDie2, jumpPowerAnim + Random.Range (0, 2), timeAnim + Random.Range (0, 3f));
+            DieAnim (animDie1, timeAnimDie1, rotateAnimDie, jumpPowerAnim, directionAnim);
+            DieAnim (animDie2, timeAnimDie2, rotateAnimDie, jumpPowerAnim + Random.Range (0, 2), directionAnim + Random.Range (0, 3f));
         } else if (destination < 0) {
-            DieAnim (animDie1, rotateAnimDie1, rotateAnimDie2, jumpPowerAnim, -timeAnim);
-            DieAnim (animDie2, timeAnimDie2, rotateAnimDie2, jumpPowerAnim + Random.Range (0, 2), -timeAnim - Random.Range (0, 3f));
+            DieAnim (animDie1, timeAnimDie1, rotateAnimDie, jumpPowerAnim, -directionAnim);
+            DieAnim (animDie2, timeAnimDie2, rotateAnimDie, jumpPowerAnim + Random.Range (0, 2), -directionAnim - Random.Range (0, 3f));
         }
         this.SendMessage(new KilledEnemyMsg(this));
         ForceKill ();

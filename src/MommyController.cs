@@ -367,10 +367,10 @@ public class MommyStateDied : IStateMonmyEnemy
         enemy.isDead = true;
         enemy.transform.DOKill ();
         enemy.GetComponent<BoxCollider2D> ().enabled = false;
-        float rotateAnimDie1 = Random.Range(1f, 1.5f);
-        float rotateAnimDie2 = Random.Range(90, 760);
+        float timeAnimDie = Random.Range(1f, 1.5f);
+        float rotateAnimDie = Random.Range(90, 760);
         float jumpPowerAnim = Random.Range(4, 7);
-        float timeAnim = Random.Range(1, 5f);
+        float directionAnim = Random.Range(1, 5f);
         enemy.head = enemy.HeadPrefab.Spawn (enemy.transform);
         if (enemy.destination > 0) {
             // Head positions match the body facing; on the right side it is also turned around.
@@ -378,11 +378,11 @@ public class MommyStateDied : IStateMonmyEnemy
             enemy.head.transform.localPosition = new Vector3 (-0.02f, 0.884f, 0);
             // Argument order gives the head a 1 to 1.5 s flight, spin of 90 to 759 degrees, and x
             // landing of plus or minus 1 to 5.
-            enemy.DieAnim(enemy.head, rotateAnimDie1, rotateAnimDie2, jumpPowerAnim, timeAnim);
+            enemy.DieAnim(enemy.head, timeAnimDie, rotateAnimDie, jumpPowerAnim, directionAnim);
         }
         if (enemy.destination < 0) {
             enemy.head.transform.localPosition = new Vector3 (-0.02f, 0.884f, 0);
-            enemy.DieAnim(enemy.head, rotateAnimDie1, rotateAnimDie2, jumpPowerAnim, -timeAnim);
+            enemy.DieAnim(enemy.head, timeAnimDie, rotateAnimDie, jumpPowerAnim, -directionAnim);
         }
         MessageDispatcher.Instance.SendMessage (new KilledEnemyMsg (enemy));
 
