@@ -26,20 +26,16 @@ namespace garlavio
         public const string FLAG_GOOGLE_ANALYTIC        = "GOOGLE_ANALYTIC";
 
         public const string ASSETS_FOLDER = "Assets";
-        public const string ASSETS_PATH = "Assets";
+        public const string ASSETS_PATH = ASSETS_FOLDER;
 
         public const string GARLAVIO_DATA_FOLDER = "CM DATA";
-        /// <summary>
-        /// Each path is its parent path plus the matching folder constant: "Assets" + "/" + "CM
-        /// DATA" gives "Assets/CM DATA".
-        /// </summary>
-        public const string GARLAVIO_DATA_PATH = "Assets/CM DATA";
+        public const string GARLAVIO_DATA_PATH = ASSETS_PATH + "/" + GARLAVIO_DATA_FOLDER;
 
         public const string RESOURCES_FOLDER = "Resources";
-        public const string RESOURCES_PATH = "Assets/CM DATA/Resources";
+        public const string RESOURCES_PATH = GARLAVIO_DATA_PATH + "/" + RESOURCES_FOLDER;
 
         public const string GARLAVIO_RESOURCES_FOLDER = "GARLAVIO";
-        public const string GARLAVIO_RESOURCES_PATH = "Assets/CM DATA/Resources/GARLAVIO";        
+        public const string GARLAVIO_RESOURCES_PATH = RESOURCES_PATH + "/" + GARLAVIO_RESOURCES_FOLDER;        
 
         public const string ASSET_EXTENSION = ".asset";
 
