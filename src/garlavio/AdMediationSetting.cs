@@ -133,27 +133,18 @@ namespace garlavio
 		/// </summary>
 		public bool IsActiveInterstitial (ProviderID network)
 		{
-			List<ProviderID> profile = null;
-			profile = InterstitialAndroid;
-
-			return profile != null && profile.Contains (network);
+			return InterstitialAndroid != null && InterstitialAndroid.Contains (network);
 
 		}
 
 		public bool IsActiveReward (ProviderID network)
 		{
-			List<ProviderID> profile = null;
-			profile = RewardAndroid;
-
-			return profile != null && profile.Contains (network);
+			return RewardAndroid != null && RewardAndroid.Contains (network);
 		}
 
 		public bool IsActiveBanner (ProviderID network)
 		{
-			List<ProviderID> profile = null;
-
-			profile = BannerAndroid;
-			return profile != null && profile.Contains (network);
+			return BannerAndroid != null && BannerAndroid.Contains (network);
 		}
 		#endregion
 	}

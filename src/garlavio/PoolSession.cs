@@ -38,7 +38,7 @@ namespace garlavio
         {
             // Instantiates Profile.Prefab, while the handler records the prefab that was passed
             // in.
-            GameObject go = (GameObject)GameObject.Instantiate(Profile.Prefab);
+            GameObject go = GameObject.Instantiate(Profile.Prefab);
             go.transform.SetParent(PoolingMaster.Instance.transform, false);
             if (PoolingMasterSetting.Instance.hideInHierarchy)
             {
@@ -56,7 +56,7 @@ namespace garlavio
             GameObject go = null;
             if (PooledObjects.Count > 0)
             {
-                // Pop is an extension on List defined elsewhere.
+                // Pop is the List extension in Utility.
                 go = PooledObjects.Pop();
                 go.SetActive(true);
             }

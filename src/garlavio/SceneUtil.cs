@@ -10,7 +10,7 @@ namespace garlavio
     {
         public static RectTransform CreateFullRectTransform(string name)
         {
-            var rectTransform = new GameObject() { name = name }.AddComponent(typeof(RectTransform)) as RectTransform;
+            var rectTransform = new GameObject() { name = name }.AddComponent<RectTransform>();
             // Depends on SceneManager.Instance and its Canvas already being set.
             rectTransform.SetParent(SceneManager.Instance.Canvas.transform, false);
 

@@ -20,7 +20,7 @@ namespace garlavio.pooling
             {
                 GameObject bullet1 = PoolingMaster.Instance.Spawn(BulletPrefab1, this.transform);
                 bullet1.transform.position = this.transform.position;
-                // Despawn with a delay is an extension defined outside the files shown here.
+                // Despawn with a delay is the extension in PoolingMasterExtensions.
                 PoolingMaster.Instance.Despawn(bullet1, 1f);
             }
             else
