@@ -103,7 +103,7 @@ namespace garlavio
         /// </summary>
         public float StartShowing(GameScreen lastScene, ScreenParams data)
         {
-            float ui = 0;
+            float uiDuration = 0;
             float worldDuration = 0;
             if (UIGameObj != null)
             {
@@ -113,7 +113,7 @@ namespace garlavio
                 if(!data.Overlay)
                     ParentUI.transform.SetSiblingIndex(0);
                 UIController.Arg = data.Arg;
-                ui = UIController.OnStartScreen(lastScene);
+                uiDuration = UIController.OnStartScreen(lastScene);
             }
 
             if (WorldGameObj != null)
@@ -128,7 +128,7 @@ namespace garlavio
                 worldDuration = WorldController.OnStartScreen(lastScene);
             }
 
-            return Mathf.Max(ui, worldDuration);
+            return Mathf.Max(uiDuration, worldDuration);
         }
 
         /// <summary>

@@ -219,12 +219,12 @@ namespace garlavio
             yield return new WaitForSecondsRealtime(duration);
 
             // Wait and dismiss loading screen
-            float d1 = 0, d2 = 0;
+            float uiDuration = 0, worldDuration = 0;
             if (loadingScreen.HasUI)
-                d1 = loadingScreen.OnDismissing(null, isUI: true);
+                uiDuration = loadingScreen.OnDismissing(null, isUI: true);
             if (loadingScreen.HasWorld)
-                d2 = loadingScreen.OnDismissing(null, isUI: false);
-            yield return new WaitForSecondsRealtime(Mathf.Max(d1, d2));
+                worldDuration = loadingScreen.OnDismissing(null, isUI: false);
+            yield return new WaitForSecondsRealtime(Mathf.Max(uiDuration, worldDuration));
             loadingScreen.Dismiss(isUI: true);
             loadingScreen.Dismiss(isUI: false);
 
